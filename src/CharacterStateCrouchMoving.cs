@@ -99,9 +99,8 @@ namespace ProjectAsteroid
         // All crouch move back controls
         private void CrouchMoveBack(Animator animator)
         {
-            // Any crouched back input takes this first branch, so the diagonal branches below are
-            // never reached while crouched.
-            if (moveBack && crouch)
+            // A side key held as well leaves the crouched move to the diagonal branches below.
+            if (moveBack && crouch && moveLeft == false && moveRight == false)
             {
                 player.transform.Translate(-Vector3.forward * crouchMoveSpeed * Time.deltaTime);
                 animator.SetBool(CharacterStateEnum.MoveForward.ToString(), false);
@@ -113,7 +112,7 @@ namespace ProjectAsteroid
                 animator.SetBool(CharacterStateEnum.MoveBack.ToString(), false);
                 animator.SetBool(CharacterStateEnum.Crouching.ToString(), false);
             }
-            else if (moveBack)
+            else if (moveBack && crouch == false)
             {
                 animator.SetBool(CharacterStateEnum.MoveBack.ToString(), true);
                 animator.SetBool(CharacterStateEnum.Crouching.ToString(), false);
@@ -142,9 +141,8 @@ namespace ProjectAsteroid
         // All crouch move forward controls
         private void CrouchMoveForward(Animator animator)
         {
-            // Any crouched forward input takes this first branch, so the diagonal branches below
-            // are never reached while crouched.
-            if (moveForward && crouch)
+            // A side key held as well leaves the crouched move to the diagonal branches below.
+            if (moveForward && crouch && moveLeft == false && moveRight == false)
             {
                 player.transform.Translate(Vector3.forward * crouchMoveSpeed * Time.deltaTime);
                 animator.SetBool(CharacterStateEnum.MoveBack.ToString(), false);
@@ -156,7 +154,7 @@ namespace ProjectAsteroid
                 animator.SetBool(CharacterStateEnum.MoveForward.ToString(), false);
                 animator.SetBool(CharacterStateEnum.Crouching.ToString(), false);
             }
-            else if (moveForward)
+            else if (moveForward && crouch == false)
             {
                 animator.SetBool(CharacterStateEnum.MoveForward.ToString(), true);
                 animator.SetBool(CharacterStateEnum.Crouching.ToString(), false);

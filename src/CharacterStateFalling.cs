@@ -62,21 +62,21 @@ namespace ProjectAsteroid
         {
             if (moveForward)
             {
-                // Air control is a continuous force each frame, so its effect depends on frame
-                // rate and the rigidbody mass.
-                rigidbody.AddForce(rigidbody.transform.forward * airControl);
+                // Air control acts over this frame's time as an impulse, so its effect depends on
+                // the rigidbody mass but not on the frame rate.
+                rigidbody.AddForce(rigidbody.transform.forward * airControl * Time.deltaTime, ForceMode.Impulse);
             }
             if (moveBack)
             {
-                rigidbody.AddForce(-rigidbody.transform.forward * airControl);
+                rigidbody.AddForce(-rigidbody.transform.forward * airControl * Time.deltaTime, ForceMode.Impulse);
             }
             if (moveLeft)
             {
-                rigidbody.AddForce(-rigidbody.transform.right * airControl);
+                rigidbody.AddForce(-rigidbody.transform.right * airControl * Time.deltaTime, ForceMode.Impulse);
             }
             if (moveRight)
             {
-                rigidbody.AddForce(rigidbody.transform.right * airControl);
+                rigidbody.AddForce(rigidbody.transform.right * airControl * Time.deltaTime, ForceMode.Impulse);
             }
         }
         // Landing state

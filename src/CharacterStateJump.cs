@@ -82,19 +82,19 @@ namespace ProjectAsteroid
         {
             if (moveForward)
             {
-                rigidbody.AddForce(rigidbody.transform.forward * airControl);
+                rigidbody.AddForce(rigidbody.transform.forward * airControl * Time.deltaTime, ForceMode.Impulse);
             }
             if (moveBack)
             {
-                rigidbody.AddForce(-rigidbody.transform.forward * airControl);
+                rigidbody.AddForce(-rigidbody.transform.forward * airControl * Time.deltaTime, ForceMode.Impulse);
             }
             if (moveLeft)
             {
-                rigidbody.AddForce(-rigidbody.transform.right * airControl);
+                rigidbody.AddForce(-rigidbody.transform.right * airControl * Time.deltaTime, ForceMode.Impulse);
             }
             if (moveRight)
             {
-                rigidbody.AddForce(rigidbody.transform.right * airControl);
+                rigidbody.AddForce(rigidbody.transform.right * airControl * Time.deltaTime, ForceMode.Impulse);
             }
         }
         // Jump height controlled by both holding in button longer and the first jump before others

@@ -41,9 +41,9 @@ namespace ProjectAsteroid
             // animator leaves it.
             if (sliderActionTimer > 0)
             {
-                // Force is added every rendered frame, so the total push grows with frame rate and
-                // not just with the timer length.
-                rigidbody.AddForce(rigidbody.transform.forward * slideForce);
+                // The force acts over this frame's time as an impulse, so the total push follows
+                // the timer length and not the frame rate.
+                rigidbody.AddForce(rigidbody.transform.forward * slideForce * Time.deltaTime, ForceMode.Impulse);
                 sliderActionTimer -= Time.deltaTime;
             }
             animator.SetBool(CharacterStateEnum.MoveForward.ToString(), false);

@@ -127,6 +127,22 @@ namespace ProjectAsteroid.Tests
             float fullPush = host.Abilities.SlideForce * host.Abilities.SliderActionTimer;
             Assert.InRange(host.Rigidbody.velocity.z, fullPush - 0.1f, fullPush + 0.1f);
         }
+
+        [Fact]
+        public void PushDoesNotGrowWithTheFrameRate()
+        {
+            using PlayerHost host = Host("IsGrounded");
+            StateMachineBehaviour slide = host.CreateState("Slide");
+            slide.OnStateEnter(host.Animator, new AnimatorStateInfo(), 0);
+            Time.deltaTime = PlayerHost.FrameTime / 2;
+            for (int frame = 0; frame < 120; frame++)
+            {
+                slide.OnStateUpdate(host.Animator, new AnimatorStateInfo(), 0);
+            }
+            // Within one frame's push of the full push, as the timer may run out mid-frame.
+            float fullPush = host.Abilities.SlideForce * host.Abilities.SliderActionTimer;
+            Assert.InRange(host.Rigidbody.velocity.z, fullPush - 0.2f, fullPush + 0.2f);
+        }
     }
 
     public class CrouchTests : StateTest
@@ -160,6 +176,17 @@ namespace ProjectAsteroid.Tests
             host.Run(host.CreateState("CrouchMoving"), 25);
             Near(0, 0, 1, host.Player.transform.position);
             Assert.Equal(new[] { "Crouching" }, host.TrueParameters());
+        }
+
+        [Theory]
+        [InlineData("MoveForward", "MoveLeft", -0.707f, 0.707f)]
+        [InlineData("MoveBack", "MoveRight", 0.707f, -0.707f)]
+        public void CrouchedDiagonalIsAsLongAsAStraightMove(string straight, string side, float x, float z)
+        {
+            using PlayerHost host = Host("Crouch", straight, side, "IsGrounded");
+            host.Run(host.CreateState("CrouchMoving"), 25);
+            Near(x, 0, z, host.Player.transform.position);
+            Assert.Equal(new[] { straight }, host.TrueParameters());
         }
 
         [Fact]

@@ -118,11 +118,18 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
 
-        // A continuous force over this frame.
-        public void AddForce(Vector3 force)
+        // Force: a continuous force over the next physics step, however often it is added in a
+        // frame, as Unity does; Impulse: an instant push.
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            velocity += force / mass * Time.deltaTime;
+            velocity += force / mass * (mode == ForceMode.Impulse ? 1f : Time.fixedDeltaTime);
         }
+    }
+
+    public enum ForceMode
+    {
+        Force,
+        Impulse
     }
 
     public class CapsuleCollider : Component
@@ -202,6 +209,9 @@ namespace UnityEngine
     {
         // Set by the host each frame.
         public static float deltaTime { get; set; }
+
+        // The physics step, Unity's default.
+        public static float fixedDeltaTime => 0.02f;
     }
 
     public static class Input
