@@ -28,8 +28,8 @@ namespace ProjectAsteroid
         override public void
             OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
-            // Must run before Jumping, which is the only place rigidbody is assigned;
-            // OnStateUpdate depends on that assignment.
+            // Jumping is the only place rigidbody is assigned; OnStateUpdate depends on that
+            // assignment.
             JumpColliderAdjust(animator);
             Jumping(animator);
             // Prevents Movement animations from overriding the jump animation
