@@ -23,7 +23,7 @@ namespace ProjectAsteroid
         override public void
             OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
-            // The player is looked up by tag on every entry, so exactly one object tagged "Player"
+            // The player is looked up by tag on every entry, so an object tagged "Player"
             // must exist or GetComponent throws on a null result.
             player = GameObject.FindWithTag("Player").GetComponent<Transform>();
         }
