@@ -72,9 +72,9 @@ namespace ProjectAsteroid.Example
 
         // Enter, then each frame the state's update and the physics step: gravity adds to the
         // velocity unless grounded, and the body moves by its velocity. Exit at the end.
-        public void Run(StateMachineBehaviour state, int frames)
+        public void Run(StateMachineBehaviour state, int frames, float frameTime = FrameTime)
         {
-            Time.deltaTime = FrameTime;
+            Time.deltaTime = frameTime;
             var stateInfo = new AnimatorStateInfo();
             state.OnStateEnter(Animator, stateInfo, 0);
             for (int frame = 0; frame < frames; frame++)
@@ -82,9 +82,9 @@ namespace ProjectAsteroid.Example
                 state.OnStateUpdate(Animator, stateInfo, 0);
                 if (!Actions.IsGrounded)
                 {
-                    Rigidbody.velocity += Physics.gravity * FrameTime;
+                    Rigidbody.velocity += Physics.gravity * frameTime;
                 }
-                Player.transform.position += Rigidbody.velocity * FrameTime;
+                Player.transform.position += Rigidbody.velocity * frameTime;
             }
             state.OnStateExit(Animator, stateInfo, 0);
         }

@@ -132,13 +132,7 @@ namespace ProjectAsteroid.Tests
         public void PushDoesNotGrowWithTheFrameRate()
         {
             using PlayerHost host = Host("IsGrounded");
-            StateMachineBehaviour slide = host.CreateState("Slide");
-            slide.OnStateEnter(host.Animator, new AnimatorStateInfo(), 0);
-            Time.deltaTime = PlayerHost.FrameTime / 2;
-            for (int frame = 0; frame < 120; frame++)
-            {
-                slide.OnStateUpdate(host.Animator, new AnimatorStateInfo(), 0);
-            }
+            host.Run(host.CreateState("Slide"), 120, PlayerHost.FrameTime / 2);
             // Within one frame's push of the full push, as the timer may run out mid-frame.
             float fullPush = host.Abilities.SlideForce * host.Abilities.SliderActionTimer;
             Assert.InRange(host.Rigidbody.velocity.z, fullPush - 0.2f, fullPush + 0.2f);
